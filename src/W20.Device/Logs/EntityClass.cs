@@ -11,7 +11,7 @@ namespace HMarkLogHelper
         private const string HELPERDLL = "LogCreateUtility.dll";
         public const CharSet charSet = CharSet.Ansi;
 
-        private static string url = "http://eventtracking.logcollector.example/api/collecteFileLogEncryption";
+        public static string url = "http://eventtracking.logcollector.example/api/collecteFileLogEncryption";
         
         [DllImport(HELPERDLL, EntryPoint = "LogCreateProcess", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
         private static extern int LogCreateProcess(byte[] strLog, int strLogJsonLength, string strFilePath);
