@@ -63,7 +63,7 @@ public class SaveLogTests : IDisposable
         Assert.Contains("\"app_name\":\"HMark_PC\"", body);
         Assert.Contains("\"event\":\"print\"", body);
         Assert.Empty(Directory.GetFiles(errorLogs));
-        string log = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "Log" + "\\" + DateTime.Now.ToString("yyyyMMdd") + "\\" + DateTime.Now.ToString("yyyyMMddHH") + ".txt");
+        string log = File.ReadAllText(SimpleLogTests.HourFile(".txt"));
         Assert.Contains("：Communicate -->LogCreateProcess接口调用接口0，参数1：logs；参数2：" + errorLogs, log);
         Assert.Contains("：Communicate -->UploadLogs接口调用接口0，参数1：" + errorLogs, log);
     }

@@ -6,7 +6,7 @@ using Xunit;
 // so on Linux the "\\" separators are part of the file names, as they are in the code.
 public class SimpleLogTests
 {
-    static string HourFile(string suffix) =>
+    internal static string HourFile(string suffix) =>
         AppDomain.CurrentDomain.BaseDirectory + "Log" + "\\" + DateTime.Now.ToString("yyyyMMdd") + "\\" + DateTime.Now.ToString("yyyyMMddHH") + suffix;
 
     [Fact]
