@@ -11,7 +11,7 @@ public class SimpleLog_sdk
    
     private static object LockObject = new object();//主要线程锁对象
     private static object RunLockObject = new object();//主要线程锁对象
-    private static object LockObject2 = new object();//主要线程锁对象
+    private static object TestLockObject = new object();//主要线程锁对象
     /// <summary>
     /// 通讯日志
     /// </summary>
@@ -133,7 +133,7 @@ public class SimpleLog_sdk
     public static void TestLog(string content, string Marque = "")
     {
 
-        lock (LockObject2)
+        lock (TestLockObject)
         {
             // 检查D盘下tto_log文件夹是否存在,如果不存在则创建  
             string FileDirectory = "tto_log";

@@ -36,9 +36,9 @@ namespace HMarkLogHelper
                 if (flag == 0)
                 {
                     ret = -1;
-                    byte[] resu = new byte[2048];
-                    flag = UploadLogs(_path, url, resu, resu.Length);
-                    string result = System.Text.Encoding.UTF8.GetString(resu).Replace('\x0', ' ').Trim();
+                    byte[] response = new byte[2048];
+                    flag = UploadLogs(_path, url, response, response.Length);
+                    string result = System.Text.Encoding.UTF8.GetString(response).Replace('\x0', ' ').Trim();
                     SimpleLog_sdk.CommunicateLog(string.Format("UploadLogs接口调用接口{2}，参数1：{0}；参数2：{1}," , _path, "url", flag.ToString()));
                     if (flag == 0)
                         ret = 0;
@@ -302,8 +302,8 @@ namespace HMarkLogHelper
     {
         public string @event
         {
-            get { return myEven; }
-            set { myEven = value; }
+            get { return myEvent; }
+            set { myEvent = value; }
         }
 
         public string desc
@@ -343,7 +343,7 @@ namespace HMarkLogHelper
             set { page_Name = value; }
         }
         
-        private string myEven = "";
+        private string myEvent = "";
         private string Desc = "";
         private string request_Params = "";
         private string start_Time = "";
@@ -419,7 +419,7 @@ namespace HMarkLogHelper
 
         public List<ExtendItem> extend
         {
-            get { return exends; }
+            get { return extends; }
         }
 
         private int Code = 0;
@@ -429,7 +429,7 @@ namespace HMarkLogHelper
         private Device_info Device_Info = new Device_info();
         private App_info app_Info = new App_info();
         private List<MessageItem> Message = new List<MessageItem>();
-        private List<ExtendItem> exends = new List<ExtendItem>();
+        private List<ExtendItem> extends = new List<ExtendItem>();
 
         public class ExtendItem
         {
