@@ -197,8 +197,7 @@ public class SimpleLog_sdk
     /// <param name="outDays">日志保存天数</param>
     public static void DeleteLog(int outDays)
     {
-        string rootpath = AppDomain.CurrentDomain.BaseDirectory;
-        rootpath = AppDomain.CurrentDomain.BaseDirectory + "Log"; //获取系统的当前目录
+        string rootpath = AppDomain.CurrentDomain.BaseDirectory + "Log"; //获取系统的当前目录
         if (!Directory.Exists(rootpath))
         {
             Directory.CreateDirectory(rootpath);
